@@ -1,0 +1,7 @@
+namespace VideokeSB.Songbook
+{
+    public class Megapro : SongbookBase
+    {
+        public override string Name => "Megapro";
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideokeSB.Songbook
+{
+    public class Platinum : SongbookBase
+    {
+        public override string Name => "Platinum";
+    }
+}
