@@ -211,7 +211,7 @@ namespace VideokeSB.Phone
 
             public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
-            public void OpenUriAction(Uri uri) => Console.WriteLine($"(the phone opens {uri})");
+            public void OpenUriAction(Uri uri) => Console.WriteLine($"(the phone opens {uri.OriginalString})");
 
             public void StartTimer(TimeSpan interval, Func<bool> callback) => PhonePlatform.BeginInvokeOnMainThread(() => Timers.Add((Clock.Elapsed + interval, interval, callback)));
 

@@ -20,7 +20,7 @@ while ((line = Console.ReadLine()) != null)
 {
     var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
     var command = words.Length > 0 ? words[0] : "";
-    var target = words.Length > 1 && int.TryParse(words[1], out var number) ? screen[number] : null;
+    var target = !sleeping && words.Length > 1 && int.TryParse(words[1], out var number) ? screen[number] : null;
     Console.WriteLine("> " + line);
     if (command == "quit")
     {
@@ -38,7 +38,7 @@ while ((line = Console.ReadLine()) != null)
     {
         target.Swipe(dx);
     }
-    else if (command == "menu" && app.MainPage is FlyoutPage flyout)
+    else if (command == "menu" && !sleeping && app.MainPage is FlyoutPage flyout)
     {
         flyout.IsPresented = true;
     }
