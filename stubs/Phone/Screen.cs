@@ -105,8 +105,8 @@ namespace VideokeSB.Phone
         private bool Update()
         {
             Enable(_app.MainPage);
+            Enable(Top);
             var shown = InView(Top).ToList();
-            shown.ForEach(Enable);
             Lay(Top, Bounds);
             var gone = _shown.Except(shown).ToList();
             var come = shown.Except(_shown).ToList();
