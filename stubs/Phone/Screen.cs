@@ -319,7 +319,8 @@ namespace VideokeSB.Phone
             view.Layout(new Rectangle(0, 0, list.Width, height));
             var origin = new Point(list.X, y);
             y += height;
-            if (!list.Contains(origin.X + list.Width / 2, origin.Y + height / 2) || !Bounds.Contains(origin.X + list.Width / 2, origin.Y + height / 2))
+            var centre = new Point(origin.X + list.Width / 2, origin.Y + height / 2);
+            if (!list.Contains(centre) || !Bounds.Contains(centre))
             {
                 return;
             }
