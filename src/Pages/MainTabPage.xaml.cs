@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
 using VideokeSB.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -25,8 +26,8 @@ namespace VideokeSB.Pages
             if (!_tutorialShown && !Settings.NeverShowTutorial)
             {
                 await Task.Delay(1000);
-                await Navigation.PushModalAsync(new GettingStartedPage());
-                // OnAppearing fires again after the modal closes; this flag stops a repeat.
+                await PopupNavigation.Instance.PushAsync(new GettingStartedPage());
+                // OnAppearing may fire again after the tutorial closes; this flag stops a repeat.
                 _tutorialShown = true;
             }
         }

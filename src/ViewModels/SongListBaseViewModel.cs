@@ -20,6 +20,8 @@ namespace VideokeSB.ViewModels
         private ISongbook _songbook;
         private bool _favoritesOnly;
         private bool _isBusy;
+        private readonly object _filterLock = new object();
+        private int _filterRun;
 
         public SongListBaseViewModel()
         {
@@ -117,10 +119,11 @@ namespace VideokeSB.ViewModels
 
         /// <summary>
         /// async void: callers can't await it, and overlapping calls may finish out of order, so
-        /// the last to finish wins.
+        /// only the latest call replaces the list.
         /// </summary>
         protected async void FilterSongs()
         {
+            int run = System.Threading.Interlocked.Increment(ref _filterRun);
             await System.Threading.Tasks.Task.Run(() =>
             {
                 IsBusy = true;
@@ -173,7 +176,13 @@ namespace VideokeSB.ViewModels
                     counter++;
                 }
                 // The list is replaced in one step so bindings see a single change.
-                SongList = new ObservableCollection<SongListGroupViewModel>(songList);
+                lock (_filterLock)
+                {
+                    if (run == _filterRun)
+                    {
+                        SongList = new ObservableCollection<SongListGroupViewModel>(songList);
+                    }
+                }
                 IsBusy = false;
             });
         }

@@ -340,6 +340,9 @@ namespace VideokeSB.Tests
             tabs.SendAppearing();
             PhonePlatform.Settle();
             Assert.Equal(pushed, app.MainPage.Navigation.ModalStack.Count);
+
+            Tap(Find<Button>(app.MainPage.Navigation.ModalStack.Last()).Single());
+            Assert.Empty(app.MainPage.Navigation.ModalStack);
         }
 
         [Fact]
