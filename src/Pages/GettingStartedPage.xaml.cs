@@ -70,7 +70,7 @@ namespace VideokeSB.Pages
 
                     // A swipe counts as a page change when it travels more than a quarter of the
                     // container width; e.g. width 400 needs over 100 px.
-                    int stackedMult = Math.Abs((int)travelledX) > width / 4 ? 1 : 0;
+                    int stackedMult = Math.Abs(travelledX) > width / 4 ? 1 : 0;
                     stackedMult *= Math.Sign(travelledX);
 
                     // Pages sit at non-positive X offsets, so the index is zero or negative; e.g.
@@ -79,23 +79,23 @@ namespace VideokeSB.Pages
 
                     long deltaTick = currentTick - tickStart;
 
-                    bool deltaBelowThreshold = stackedMult != 0;
+                    bool turnsPage = stackedMult != 0;
 
                     // A short drag still turns the page if the gesture lasted under 100 ms
                     // (1,000,000 ticks of 100 ns).
                     if (stackedMult == 0 && deltaTick < 1000 * 1000)
                     {
                         stackedMult = Math.Sign(travelledX);
-                        deltaBelowThreshold = true;
+                        turnsPage = true;
                     }
 
 
                     // Accepts only targets from 0 down to -(page count - 1), so the strip can't
                     // slide past the first or last page.
-                    var getTravelledIndex = Math.Abs(currIndex + stackedMult) < MainStack.Children.Count &&
-                                            -(currIndex + stackedMult) >= 0;
+                    var targetInRange = Math.Abs(currIndex + stackedMult) < MainStack.Children.Count &&
+                                        -(currIndex + stackedMult) >= 0;
 
-                    if (deltaBelowThreshold && getTravelledIndex)
+                    if (turnsPage && targetInRange)
                     {
                         stackLayout.LayoutTo(new Rectangle((currIndex + stackedMult) * width,
                                                             0, stackLayout.Width, stackLayout.Height), 200);
