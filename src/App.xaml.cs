@@ -35,7 +35,7 @@ namespace VideokeSB
             // resume; resuming counts as a launch.
             Settings.AppStartCount++;
 
-            if (!Settings.NeverShowRatingQuestion && Settings.AppStartCount > 5 & !Settings.HasRated)
+            if (!Settings.NeverShowRatingQuestion && Settings.AppStartCount > 5 && !Settings.HasRated)
             {
                 if (await Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync("Are you enjoying this application?",
                                                                             "Rate Us",
@@ -46,7 +46,7 @@ namespace VideokeSB
                     // store page opens.
                     Settings.HasRated = true;
 
-                    if (Device.RuntimePlatform == "Android")
+                    if (Device.RuntimePlatform == Device.Android)
                     {
                         Device.OpenUri(new System.Uri("market://details?id=com.zenverel.VideokeSB"));
                     }
