@@ -1,15 +1,19 @@
+using VideokeSB.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
 namespace VideokeSB.Pages {
-	[global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public partial class MainMasterDetailPage : global::Xamarin.Forms.MasterDetailPage {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MainMasterDetailPage : MasterDetailPage {
 		public MainMasterDetailPage() {
 			this.InitializeComponent();
 			this.MasterPage.ListView.ItemSelected += ListView_ItemSelected;
 		}
-		void ListView_ItemSelected(object sender, global::Xamarin.Forms.SelectedItemChangedEventArgs e) {
+		void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e) {
 			// Ignores the null selection raised when the list is cleared below.
-			if (!(e.SelectedItem is VideokeSB.ViewModels.SongListBaseViewModel selectedPage))
+			if (!(e.SelectedItem is SongListBaseViewModel selectedPage))
 				return;
-			if (this.Detail is global::Xamarin.Forms.NavigationPage detail)
+			if (this.Detail is NavigationPage detail)
 				detail.CurrentPage.BindingContext = selectedPage;
 			this.IsPresented = false;
 			// Clearing the selection lets the same category be picked again, since ItemSelected
