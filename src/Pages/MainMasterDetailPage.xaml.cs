@@ -11,10 +11,10 @@ namespace VideokeSB.Pages {
 		}
 		void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e) {
 			// Ignores the null selection raised when the list is cleared below.
-			if (!(e.SelectedItem is SongListBaseViewModel selectedPage))
+			if (!(e.SelectedItem is SongListBaseViewModel selectedViewModel))
 				return;
 			if (this.Detail is NavigationPage detail)
-				detail.CurrentPage.BindingContext = selectedPage;
+				detail.CurrentPage.BindingContext = selectedViewModel;
 			this.IsPresented = false;
 			// Clearing the selection lets the same category be picked again, since ItemSelected
 			// only fires on a change; the handler then runs again with null and returns early.
